@@ -296,8 +296,11 @@ namespace UnityEngine
 			}
 		}
 
+		// As in Unity, an inactive object starts no coroutine.
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
+			if (!owner.gameObject.activeInHierarchy)
+				return null;
 			Coroutine c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			coroutines.Add(c);
