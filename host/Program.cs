@@ -11,7 +11,8 @@ public static class Program
 		for (int i = 0; i + 1 < args.Length; i++)
 			if (args[i] == "--prefs")
 				prefs = args[i + 1];
-		Host.Start(prefs, Environment.TickCount);
+		// One seed for Random at every start, so a run of commands repeats.
+		Host.Start(prefs, 1);
 		string line;
 		while (!Engine.Quitting && (line = Console.ReadLine()) != null)
 			if (!Host.Command(line))

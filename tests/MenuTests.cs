@@ -18,6 +18,11 @@ public class MenuTests
 		second.Do("wait 0.1");
 		Assert.Equal(0, AudioListener.volume);
 		Assert.True(second.OnScreen("SoundOn"));
+		second.Do("press Play", "wait 0.3");
+		AudioListener.volume = 1;
+		second.Do("wait 1");
+		Assert.Equal("Game", Application.loadedLevelName);
+		Assert.Equal(0, AudioListener.volume);
 
 		Session third = new Session(first.Prefs);
 		third.Do("press SoundOn");

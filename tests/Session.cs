@@ -34,6 +34,28 @@ public sealed class Session
 		return new Session(file);
 	}
 
+	/// <summary>
+	/// From the menu into a run, with the controls just handed over.
+	/// </summary>
+	public static Session Playing(params string[] prefs)
+	{
+		Session s = With(prefs);
+		s.Do("press Play", "wait 3");
+		return s;
+	}
+
+	/// <summary>
+	/// Runs in steps of a tenth of a second until the condition holds, at most seconds long, and
+	/// returns what was printed.
+	/// </summary>
+	public string WaitUntil(Func<bool> condition, float seconds)
+	{
+		string seen = "";
+		for (float t = 0; t < seconds && !condition(); t += 0.1f)
+			seen += Do("wait 0.1");
+		return seen;
+	}
+
 	public string Do(params string[] commands)
 	{
 		return Capture(() => {
@@ -41,17 +63,6 @@ public sealed class Session
 				if (Engine.Quitting || !Host.Command(command))
 					break;
 		});
-	}
-
-	/// <summary>
-	/// Waits in steps of a quarter second until the printout holds text, at most seconds long.
-	/// </summary>
-	public string WaitFor(string text, float seconds)
-	{
-		string seen = "";
-		for (float t = 0; t < seconds && !seen.Contains(text); t += 0.25f)
-			seen += Do("wait 0.25");
-		return seen;
 	}
 
 	public string Show()
