@@ -94,7 +94,7 @@ public sealed class Session
 		return File.Exists(Prefs) ? File.ReadAllText(Prefs) : "";
 	}
 
-	static string Capture(Action action)
+	public static string Capture(Action action)
 	{
 		TextWriter console = Console.Out;
 		StringWriter output = new StringWriter();
