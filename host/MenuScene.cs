@@ -12,8 +12,6 @@ public static class MenuScene
 	{
 		Buttons.Clear();
 		Make("Settings").AddComponent<Settings>();
-		Make("Main Camera").tag = "MainCamera";
-		GameObject.FindGameObjectWithTag("MainCamera").AddComponent<Camera>();
 		GameObject canvas = Make("Canvas");
 		// Made first, so a remembered sign-in happens before the shops check their achievements.
 		GooglePlayController games = Make("Google Play", canvas).AddComponent<GooglePlayController>();

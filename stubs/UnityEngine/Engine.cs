@@ -366,8 +366,6 @@ namespace UnityEngine
 				return op.isDone;
 			if (c.wait is WWW www)
 				return www.isDone;
-			if (c.wait is Coroutine other)
-				return other.done;
 			return frameCount > c.frame;
 		}
 

@@ -82,7 +82,6 @@ namespace UnityEngine
 	public class Screen
 	{
 		public static int width = 720;
-		public static int height = 1280;
 	}
 
 	public class GUI
