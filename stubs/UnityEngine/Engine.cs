@@ -508,12 +508,11 @@ namespace UnityEngine
 			foreach (GameObject o in tree)
 				if (o.activeInHierarchy)
 					Deactivated(o);
+			// Deactivation stopped their coroutines, and an inactive object has none.
 			foreach (GameObject o in tree)
-				foreach (MonoBehaviour b in Behaviours(o)) {
+				foreach (MonoBehaviour b in Behaviours(o))
 					if (b.awoken)
 						Call(b, "OnDestroy");
-					StopCoroutines(b);
-				}
 			if (!(g.transform.parentT is null))
 				g.transform.parentT.children.Remove(g.transform);
 			foreach (GameObject o in tree) {
