@@ -62,7 +62,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// The screen: scene, texts, buttons, the player's position and the count of each tag.
+	/// The screen: scene, texts, buttons, the player's position and animal, what is on the road inside the
+	/// camera's bounds, the count of each tag and the sound's volume.
 	/// </summary>
 	static void Show()
 	{
@@ -75,10 +76,23 @@ public static class Host
 		}
 		Console.WriteLine("buttons: " + string.Join(", ", Buttons.OnScreen()));
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
-		if (player != null)
-			Console.WriteLine("player: " + (Vector2)player.transform.position);
+		if (player != null) {
+			Transform animal = player.transform.FindChild("Animal");
+			GameObject shown = active.FirstOrDefault(g => animal != null && g.transform.parent == animal);
+			Console.WriteLine("player: " + (Vector2)player.transform.position + (shown != null ? " " + shown.name : ""));
+		}
+		GameObject bounds = GameObject.FindGameObjectWithTag("Bounds");
+		if (bounds != null) {
+			Vector2 centre = bounds.transform.position, size = bounds.GetComponent<BoxCollider2D>().size;
+			IEnumerable<GameObject> road = active.Where(g => g.GetComponent<Vehicle_AI>() != null || g.GetComponent<PowerUps>() != null
+				|| g.GetComponent<Rocket>() != null || g.tag == "Sand" || g.tag == "Oil" || g.tag == "Block");
+			foreach (GameObject g in road.Where(g => Math.Abs(g.transform.position.x - centre.x) <= size.x / 2
+				&& Math.Abs(g.transform.position.y - centre.y) <= size.y / 2).OrderBy(g => g.transform.position.y))
+				Console.WriteLine("  " + g.name + (g.tag != "Untagged" ? " " + g.tag : "") + " " + (Vector2)g.transform.position);
+		}
 		IEnumerable<string> tags = active.Where(g => g.tag != "Untagged").GroupBy(g => g.tag).OrderBy(t => t.Key).Select(t => t.Key + " " + t.Count());
 		Console.WriteLine("tags: " + string.Join(", ", tags));
+		Console.WriteLine("volume: " + AudioListener.volume.ToString(CultureInfo.InvariantCulture));
 	}
 }
 
