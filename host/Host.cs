@@ -83,11 +83,10 @@ public static class Host
 		}
 		GameObject bounds = GameObject.FindGameObjectWithTag("Bounds");
 		if (bounds != null) {
-			Vector2 centre = bounds.transform.position, size = bounds.GetComponent<BoxCollider2D>().size;
-			IEnumerable<GameObject> road = active.Where(g => g.GetComponent<Vehicle_AI>() != null || g.GetComponent<PowerUps>() != null
-				|| g.GetComponent<Rocket>() != null || g.tag == "Sand" || g.tag == "Oil" || g.tag == "Block");
-			foreach (GameObject g in road.Where(g => Math.Abs(g.transform.position.x - centre.x) <= size.x / 2
-				&& Math.Abs(g.transform.position.y - centre.y) <= size.y / 2).OrderBy(g => g.transform.position.y))
+			Collider2D view = bounds.GetComponent<Collider2D>();
+			IEnumerable<GameObject> road = active.Where(g => (g.GetComponent<Vehicle_AI>() != null || g.GetComponent<PowerUps>() != null
+				|| g.GetComponent<Rocket>() != null || g.tag == "Sand" || g.tag == "Oil" || g.tag == "Block") && view.OverlapPoint(g.transform.position));
+			foreach (GameObject g in road.OrderBy(g => g.transform.position.y))
 				Console.WriteLine("  " + g.name + (g.tag != "Untagged" ? " " + g.tag : "") + " " + (Vector2)g.transform.position);
 		}
 		IEnumerable<string> tags = active.Where(g => g.tag != "Untagged").GroupBy(g => g.tag).OrderBy(t => t.Key).Select(t => t.Key + " " + t.Count());

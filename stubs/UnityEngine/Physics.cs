@@ -60,6 +60,12 @@ namespace UnityEngine
 		{
 			min = max = transform.position;
 		}
+
+		public bool OverlapPoint(Vector2 point)
+		{
+			Bounds(out Vector2 min, out Vector2 max);
+			return point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y;
+		}
 	}
 
 	public class BoxCollider2D : Collider2D
