@@ -1,6 +1,9 @@
 // Stand-in for the Unity engine's screen and sound components and assets (Camera, SpriteRenderer,
 // MeshRenderer, Sprite, Animator, AudioSource, AudioClip, AudioListener, Texture2D): plain state,
 // nothing is drawn or heard.
+using System;
+using System.Buffers.Binary;
+
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -84,12 +87,7 @@ namespace UnityEngine
 			for (int i = 0; i < signature.Length; i++)
 				if (data[i] != signature[i])
 					return null;
-			return new Texture2D { width = BigEndian(data, 16), height = BigEndian(data, 20) };
-		}
-
-		static int BigEndian(byte[] data, int at)
-		{
-			return data[at] << 24 | data[at + 1] << 16 | data[at + 2] << 8 | data[at + 3];
+			return new Texture2D { width = BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(16)), height = BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(20)) };
 		}
 	}
 }
