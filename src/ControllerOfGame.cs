@@ -132,6 +132,7 @@ public class ControllerOfGame : MonoBehaviour {
 				if (PlayerPrefs.GetFloat("XP") >= 500) {
 					GooglePlayController.UnlockAchievement("achievement_experienced");
 				}
+				StartCoroutine(AchievementChecker());
 
 				PlayerPrefs.Save ();
 
@@ -159,21 +160,23 @@ public class ControllerOfGame : MonoBehaviour {
 
 	IEnumerator AchievementChecker () {
 
-		while (!GameOver) {
-			// The bands leave gaps: 250–499, 1000–1999 paired with 2000–4999 unlock nothing, so a
-			// score that jumps past a band between 5 s checks misses that achievement.
-			if (Score >= 100 && Score < 250) {
+		do {
+			// Every score passed unlocks its achievement, checked each 5 s and once more at game over.
+			if (Score >= 100) {
 				GooglePlayController.UnlockAchievement("achievement_100");
-			} else if (Score >= 500 && Score < 1000) {
+			}
+			if (Score >= 500) {
 				GooglePlayController.UnlockAchievement("achievement_500");
-			} else if (Score >= 1000 && Score < 2000) {
+			}
+			if (Score >= 1000) {
 				GooglePlayController.UnlockAchievement("achievement_1000");
-			} else if (Score >= 5000) {
+			}
+			if (Score >= 5000) {
 				GooglePlayController.UnlockAchievement("achievement_5000");
 			}
 
 			yield return new WaitForSeconds(5f);
-		}
+		} while (!GameOver);
 
 
 	}

@@ -191,8 +191,9 @@ public class GameTests
 	[Fact]
 	public void GameOverSavesBestXpAndDeathsShowsThemPostsScoresAndZoomsInSlowMotion()
 	{
-		Session s = Session.Playing("string GP_S Connected", "float XP 495", "int BEST 3", "float Death_Count 4");
-		s.Do("wait 5");
+		Session s = Session.Playing("string GP_S Connected", "float XP 495", "int BEST 3", "float Death_Count 4", "float Upgrade2Step 5");
+		// The bonus joins the score past 250 between two achievement checks, and the run ends before the next.
+		s.Do("wait 9.5", "hold Left", "wait 0.3", "release Left");
 		Scene.Meet(Scene.Find<PowerUp_Controller>().powerUps[0]);
 		s.Do("wait 0.1");
 		Scene.Meet(Scene.Driving());
@@ -212,6 +213,8 @@ public class GameTests
 		Assert.Contains("score " + score + " to leaderboard_highscore", shown);
 		Assert.Contains("score 5 to leaderboard_most_deaths", shown);
 		Assert.Contains("unlocked achievement_experienced", shown);
+		Assert.InRange(score, 250, 499);
+		Assert.Contains("unlocked achievement_100", shown);
 		Assert.Contains("XP\t" + (495 + round), s.Saved());
 		Assert.Null(s.Text("HUD/Score"));
 	}
