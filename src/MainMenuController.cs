@@ -123,7 +123,7 @@ public class MainMenuController : MonoBehaviour {
 		}
 
 		// With no submenu open the back key quits; otherwise it only closes the open submenus.
-		if (Input.GetKey (KeyCode.Escape)) {
+		if (Input.GetKeyDown (KeyCode.Escape)) {
 			if(!upgradeMenu.activeInHierarchy && !collectionMenu.activeInHierarchy)
 			{
 				Application.Quit ();

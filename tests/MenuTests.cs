@@ -53,6 +53,13 @@ public class MenuTests
 		Assert.False(s.OnScreen("Sheep"));
 		Assert.True(s.OnScreen("Upgrades"));
 		Assert.False(Engine.Quitting);
+		// A back key held for several frames closes the submenu and no more.
+		s.Do("press Collection", "wait 0.1");
+		Engine.Hold(KeyCode.Escape);
+		s.Do("wait 0.1");
+		Engine.Release(KeyCode.Escape);
+		Assert.True(s.OnScreen("Upgrades"));
+		Assert.False(Engine.Quitting);
 		s.Do("key escape");
 		Assert.True(Engine.Quitting);
 	}

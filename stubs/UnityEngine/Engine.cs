@@ -16,7 +16,7 @@ namespace UnityEngine
 		internal const float FixedStep = 0.02f;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+		internal static readonly Dictionary<KeyCode, int> held = new Dictionary<KeyCode, int>();
 		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
 		internal static string clickLabel;
 		internal static string sceneName = "";
@@ -29,7 +29,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
 		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 		static double time, fixedTime;
-		static int frameCount;
+		internal static int frameCount;
 		static bool building, inFrame;
 		static string pendingScene;
 
@@ -76,9 +76,12 @@ namespace UnityEngine
 			get { return objects.ToArray(); }
 		}
 
+		/// <summary>
+		/// Holds the key down from the next frame on.
+		/// </summary>
 		public static void Hold(KeyCode key)
 		{
-			held.Add(key);
+			held.TryAdd(key, frameCount + 1);
 		}
 
 		public static void Release(KeyCode key)

@@ -73,9 +73,13 @@ namespace UnityEngine
 
 	public class Input
 	{
-		public static bool GetKey(KeyCode key)
+		/// <summary>
+		/// True only in the frame the key went down.
+		/// </summary>
+		public static bool GetKeyDown(KeyCode key)
 		{
-			return Engine.held.Contains(key);
+			int down;
+			return Engine.held.TryGetValue(key, out down) && down == Engine.frameCount;
 		}
 	}
 
