@@ -29,6 +29,8 @@ public class Vehicle_AI : MonoBehaviour {
 	
 	protected Sprite defaultVeh;
 	protected Sprite defaultTrailer;
+	protected string defaultLayer;
+	protected string defaultTrailerLayer;
 	
 	protected bool startingPosPossitive;
 	
@@ -54,10 +56,12 @@ public class Vehicle_AI : MonoBehaviour {
 	{
 		mSpriteRenderer = GetComponentInChildren<SpriteRenderer>();
 		defaultVeh = mSpriteRenderer.sprite;
+		defaultLayer = mSpriteRenderer.sortingLayerName;
 
 		if (trailor != null) {
 			mSpriteRenderer_Trailer = trailor.transform.GetComponent<SpriteRenderer>();
 			defaultTrailer = mSpriteRenderer_Trailer.sprite;
+			defaultTrailerLayer = mSpriteRenderer_Trailer.sortingLayerName;
 		}
 		
 		mRB2D = GetComponent<Rigidbody2D>();
@@ -169,7 +173,15 @@ public class Vehicle_AI : MonoBehaviour {
 			}
 		}
 		if(transform.tag != originalTag)//tag reset from wreck to original
+		{
 			transform.tag = originalTag;
+			// The wreck's sorting layers and stopped animator go back too, for reuse from the pool.
+			mSpriteRenderer.sortingLayerName = defaultLayer;
+			if (trailor != null)
+				mSpriteRenderer_Trailer.sortingLayerName = defaultTrailerLayer;
+			if (GetComponent<Animator>() != null)
+				GetComponent<Animator>().enabled = true;
+		}
 	}
 	
 	protected void RandomizeCar()

@@ -370,10 +370,12 @@ public class GameTests
 		Session s = Session.Playing("string GP_S Connected", "string Collections_FirstRun False", "string Collections_Selected Dragon", "string Collections_Dragon Unlocked");
 		GameObject tractor = Scene.Driving();
 		Vehicle_AI ai = tractor.GetComponent<Vehicle_AI>();
+		Animator animator = tractor.AddComponent<Animator>();
 		Scene.Meet(tractor, 1.6f);
 		string shown = s.Do("press Fire", "wait 0.5");
 		Assert.Equal("Wreck", tractor.tag);
 		Assert.Equal(ai.wreck, tractor.GetComponent<SpriteRenderer>().sprite);
+		Assert.False(animator.enabled);
 		Assert.True(tractor.transform.FindChild("Flame").gameObject.activeSelf);
 		Assert.All(ai.explosion, e => Assert.True(e.activeSelf));
 		Assert.Equal(0.25f, ai.Speed);
@@ -390,6 +392,8 @@ public class GameTests
 		s.Do("wait 0.4");
 		Assert.Equal("Tracktor", tractor.tag);
 		Assert.False(tractor.transform.FindChild("Flame").gameObject.activeSelf);
+		Assert.Equal("Default", tractor.GetComponent<SpriteRenderer>().sortingLayerName);
+		Assert.True(animator.enabled);
 	}
 
 	[Fact]
