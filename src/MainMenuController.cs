@@ -14,6 +14,8 @@ public class MainMenuController : MonoBehaviour {
 	public GameObject collectionMenu;
 	public GameObject navigationMenu;
 
+	private bool loading;
+
 	void Start()
 	{
 		checkSound();
@@ -21,6 +23,7 @@ public class MainMenuController : MonoBehaviour {
 
 	IEnumerator LoadALevel(int lvlId)
 	{
+		loading = true;
 		navigationMenu.SetActive(false);
 
 		AsyncOperation async = Application.LoadLevelAsync(lvlId);
@@ -112,14 +115,15 @@ public class MainMenuController : MonoBehaviour {
 
 	void Update()
 	{
-		// Runs every frame, so the navigation menu always follows whether a submenu is open.
+		// Runs every frame, so the navigation menu always follows whether a submenu is open, and
+		// stays hidden while a scene loads.
 		if (upgradeMenu.activeInHierarchy || collectionMenu.activeInHierarchy) 
 		{
 			navigationMenu.SetActive(false);
 		}
 		else
 		{
-			navigationMenu.SetActive(true);
+			navigationMenu.SetActive(!loading);
 		}
 
 		// With no submenu open the back key quits; otherwise it only closes the open submenus.
