@@ -26,6 +26,8 @@ public class WPN_TextureLoader  : EventDispatcher  {
 		
 		// Fires once the request completes, whether or not the download succeeded.
 		dispatch ("loaded", www.texture);
+		www.Dispose();
+		Destroy(gameObject);
 	}
 
 }

@@ -217,7 +217,7 @@ namespace UnityEngine
 		public bool allowSceneActivation = true;
 	}
 
-	public class WWW : YieldInstruction
+	public class WWW : YieldInstruction, IDisposable
 	{
 		readonly Task<byte[]> fetch;
 
@@ -251,6 +251,13 @@ namespace UnityEngine
 		/// </summary>
 		public Texture2D texture {
 			get { return isDone ? Texture2D.FromPng(fetch.Result) : null; }
+		}
+
+		/// <summary>
+		/// Unity frees the request here; this one holds nothing but the bytes, which the collector takes.
+		/// </summary>
+		public void Dispose()
+		{
 		}
 	}
 }
