@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 23 to 26: the plugin fragments, through the example's steps.
+/// The plugin fragments, through the example's steps.
 /// </summary>
 public class ExampleTests
 {

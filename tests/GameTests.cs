@@ -48,7 +48,7 @@ static class Scene
 }
 
 /// <summary>
-/// Jobs 9 to 22: the Game scene, from the menu.
+/// The Game scene, from the menu.
 /// </summary>
 public class GameTests
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 8: the Menu scene, from the start.
+/// The Menu scene, from the start.
 /// </summary>
 public class MenuTests
 {
