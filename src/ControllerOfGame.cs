@@ -108,16 +108,15 @@ public class ControllerOfGame : MonoBehaviour {
 					PlayerPrefs.SetInt ("BEST", Score);
 				}
 
-				// Score / 50 is integer division before the float cast: 149 scores 2 XP, plus
-				// bonusXP.
-				PlayerPrefs.SetFloat("XP", PlayerPrefs.GetFloat("XP") + Mathf.RoundToInt((float)(Score / 50 + bonusXP)));
+				// Score / 50 is integer division: 149 scores 2 XP, plus bonusXP.
+				PlayerPrefs.SetFloat("XP", PlayerPrefs.GetFloat("XP") + Mathf.RoundToInt(Score / 50 + bonusXP));
 				PlayerPrefs.SetFloat("Death_Count", PlayerPrefs.GetFloat("Death_Count") + 1);
 
 				//Get game over UI ready
 				gameOverBest.text = PlayerPrefs.GetInt ("BEST").ToString ();
 				gameOverScore.text = Score.ToString();
 				gameOverDeaths.text = PlayerPrefs.GetFloat("Death_Count").ToString();
-				gameOverRoundXP.text = Mathf.RoundToInt((float)(Score / 50 + bonusXP)).ToString();
+				gameOverRoundXP.text = Mathf.RoundToInt(Score / 50 + bonusXP).ToString();
 
 				UpdateTotalXP ();
 
