@@ -258,19 +258,16 @@ public class UpgradeController : MonoBehaviour {
 	/// </summary>
 	float GetUpgradeStep(float upgradeID)
 	{		
-		float step = PlayerPrefs.GetFloat ("Upgrade" + upgradeID.ToString () + "Step");
-		return step;
+		return PlayerPrefs.GetFloat ("Upgrade" + upgradeID.ToString () + "Step");
 	}
 	
 	float GetUpgradeMaxStep(float upgradeID)
 	{
-		float maxStep = PlayerPrefs.GetFloat ("Upgrade" + upgradeID.ToString () + "MaxStep");
-		return maxStep;
+		return PlayerPrefs.GetFloat ("Upgrade" + upgradeID.ToString () + "MaxStep");
 	}
 
 	float GetUpgradeCost(float upgradeID)
 	{		
-		float cost = PlayerPrefs.GetFloat ("Upgrade" + upgradeID.ToString () + "Cost");
-		return cost;
+		return PlayerPrefs.GetFloat ("Upgrade" + upgradeID.ToString () + "Cost");
 	}
 }

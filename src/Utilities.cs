@@ -35,8 +35,6 @@ public static class Utilities
 	//Flips positive to negative and viceversa. Returns new number
 	public static float NumberPolarityToggle(float number)
 	{
-		float outputNumber = number = number * -1;
-		
-		return outputNumber;
+		return number * -1;
 	}
 }

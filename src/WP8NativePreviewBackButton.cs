@@ -10,9 +10,7 @@ public class WP8NativePreviewBackButton : WPNFeaturePreview {
 	public static WP8NativePreviewBackButton Create() {
 		
 		GameObject obj = new GameObject ("BackButton");
-		WP8NativePreviewBackButton bt = obj.AddComponent<WP8NativePreviewBackButton> ();
-	
-		return bt;
+		return obj.AddComponent<WP8NativePreviewBackButton> ();
 	}
 	
 	void Awake() {

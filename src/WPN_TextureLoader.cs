@@ -10,9 +10,7 @@ public class WPN_TextureLoader  : EventDispatcher  {
 		
 		// A GameObject is needed because the coroutine runs on this component.
 		GameObject obj = new GameObject ("WPN_TextureLoader");
-		WPN_TextureLoader loader = obj.AddComponent<WPN_TextureLoader> ();
-	
-		return loader;
+		return obj.AddComponent<WPN_TextureLoader> ();
 	}
 
 	public void LoadTexture(string url) {
