@@ -17,10 +17,10 @@ public class BlockageControllert : MonoBehaviour {
 	}
 
 	void Start () {
-		StartCoroutine(spawnHazards());
+		StartCoroutine(spawnRoadBlocks());
 	}
 
-	IEnumerator spawnHazards () {
+	IEnumerator spawnRoadBlocks () {
 		// Spawning waits until the camera has risen to y >= 0, so no block appears during the
 		// opening stretch.
 		while(camPosition.position.y < 0){

@@ -21,10 +21,10 @@ public class PowerUp_Controller : MonoBehaviour {
 	
 	void Start()
 	{
-		StartCoroutine (spawnHazards ());
+		StartCoroutine (spawnPowerUps ());
 	}
 	
-	IEnumerator spawnHazards()
+	IEnumerator spawnPowerUps()
 	{
 		// Read once at start, so the dragon being unlocked during this run does not remove its
 		// pickup.
