@@ -256,7 +256,7 @@ public class Vehicle_AI : MonoBehaviour {
 
 			// Speed drops in 0.5 steps only while it is above 3, so it can end just under 3, for
 			// example 3.2 → 2.7.
-			if (checkForVehicleFront.collider && Speed > 3) 
+			if (checkForVehicleFront.collider && Speed > minSpeed) 
 			{
 				Speed -= 0.5f;
 			}
